@@ -21,11 +21,14 @@ public class PollutionTube : MonoBehaviour
         matchMG = FindObjectOfType<MatchableManager>();
         colorMG = FindObjectOfType<ColorManager>();
 
-        // numFishBetween starts at startingNum, so a higher value makes the first launch come
-        // sooner.
-        numFishBetween = startingNum;
-
         glowable = transform.GetChild(0).GetComponent<Glowable>();
+    }
+
+    void Start()
+    {
+        // numFishBetween starts at startingNum, so a higher value makes the first launch come
+        // sooner. LvlGenTubes sets startingNum after Awake, so it is read here.
+        numFishBetween = startingNum;
     }
 
     public void NewFishLoaded()

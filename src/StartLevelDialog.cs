@@ -131,6 +131,7 @@ public class StartLevelDialog : MonoBehaviour {
 
 			if (livesMG.livesLeft <= 0) {
 					levelMG.ExitDialogToMap();
+					return;
 			} 
 
 		levelMG.StartLevel();

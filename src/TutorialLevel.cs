@@ -79,7 +79,7 @@ public class TutorialLevel : MonoBehaviour
 	    }
     }
 
-	void Destroy()
+	void OnDestroy()
 	{
 	    r.tutorialPanelGO.GetComponent<Button>().onClick.RemoveAllListeners();
 	}

@@ -40,13 +40,8 @@ public class XPEarnedDialog : MonoBehaviour {
 
     public void XPEarned (int levelNum) {
         //  add xp points, based on the level's points earned
-        if (winDialog != null) {
-            // With no WinDialog on this object, only half the points are awarded.
-            xPToAdd = Mathf.RoundToInt(levelMG.currentLevelPointsEarned);
-        }
-        else {
-            xPToAdd = Mathf.RoundToInt(levelMG.currentLevelPointsEarned/2);
-        }
+        // A lost level's points were already halved by CurrentLevelFailed.
+        xPToAdd = Mathf.RoundToInt(levelMG.currentLevelPointsEarned);
         
         // Step per FixedUpdate is about 1% of the award, at least 1; e.g. 4560 XP counts in steps
         // of 46 over 100 ticks.

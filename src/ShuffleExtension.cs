@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shuffles a list or an array in place with UnityEngine.Random, so a seeded level repeats.
+/// </summary>
+public static class ShuffleExtension {
+
+	public static void Shuffle<T> (this IList<T> list) {
+		for (int i = list.Count - 1; i > 0; i--) {
+			int j = Random.Range(0, i + 1);
+			T temp = list[i];
+			list[i] = list[j];
+			list[j] = temp;
+		}
+	}
+}
