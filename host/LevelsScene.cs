@@ -45,7 +45,9 @@ static class LevelsScene
 
 		GameObject camGO = Go("Main Camera", root, "MainCamera").At(0f, 0f, -10f);
 		camGO.Add<Camera>(c => c.fieldOfView = 60f);
-		camGO.Add<Rigidbody>(rb => rb.useGravity = false);
+		// LevelCamera only pushes this body (springs toward the fish, the bubbles and its depth), so
+		// its drag is what settles it; without drag it swings by several units for ever.
+		camGO.Add<Rigidbody>(rb => { rb.useGravity = false; rb.drag = 10f; });
 		lr.levelCamera = camGO.Add<LevelCamera>();
 
 		lr.aimline = Go("AimLine", root).Add<AimLine>();

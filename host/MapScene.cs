@@ -55,6 +55,9 @@ static class MapScene
 			point.Add<OnPathLevel>();
 			points[level] = point.Add<MapPathPoint>();
 		}
+		// Level 4, the first after the bonus level that frees the Puffer, opens the Puffer's first
+		// upgrade once completed (OnPathLevel reads a SpecialLevel on its own point).
+		points[Mathf.Min(4, count)].gameObject.Add<SpecialLevel>(s => { s.superIndexToUnlock = 0; s.superLevelToUnlock = 1; });
 
 		// Off the path: the welcome character, the bonus level (unlocked by level 3) and a second
 		// character (unlocked by level 6).

@@ -75,6 +75,8 @@ static class Prefabs
 		go.Add<Matchable>();
 		go.Add<Poppable>();
 		go.Add<Stickable>();
+		// Poppable and Stickable look it up in Awake; it does nothing while the bubble is in the grid.
+		go.Add<Floatable>();
 		return go;
 	}
 

@@ -35,8 +35,8 @@ public class AbilitiesManager : MonoBehaviour
 		// read them.
 		LoadXP();
 		LoadAbilitiesData();
-		r.upgradeablesMG.TryCreateUpgradeTimer(abilities, upgradeTimer);
 		CheckForUpgradeComplete();
+		r.upgradeablesMG.TryCreateUpgradeTimer(abilities, upgradeTimer);
 		SetHUDButtonState();
 	}
 	

@@ -163,8 +163,8 @@ public class LevelManager : MonoBehaviour {
 			// Leftover-fish points must be added before EarnXP, so they are included in the
 			// awarded total.
 			AddShowFishLeftPoints();
-			r.abilitiesMG.EarnXP(Mathf.RoundToInt(currentLevelPointsEarned));
 		}
+		r.abilitiesMG.EarnXP(Mathf.RoundToInt(currentLevelPointsEarned));
 
 		if(loseableTimer) {
 			loseableTimer.LevelCompleted();
@@ -266,10 +266,8 @@ public class LevelManager : MonoBehaviour {
 
 		lr.affirmationGO.SetActive(false);
 		r.winDialogGO.SetActive(true);
-		if (lFC) {
-			XPEarnedDialog xPEarnedDLG = r.winDialogGO.GetComponent<XPEarnedDialog>();
-			xPEarnedDLG.XPEarned(currentLevel);
-		}
+		XPEarnedDialog xPEarnedDLG = r.winDialogGO.GetComponent<XPEarnedDialog>();
+		xPEarnedDLG.XPEarned(currentLevel);
 	}
 
 	void ShowLevelFailedDialog() {

@@ -12,9 +12,9 @@ public class OffPathLevel : MonoBehaviour {
 
 
   /// <summary>
-  /// The index is set in Start, so any SetOffPathLevelState call made before Start still sees 0.
+  /// The index is set in Awake, so MapPathManager.Start's SetOffPathLevelState already sees it.
   /// </summary>
-  void Start () {
+  void Awake () {
     SetSuperBubUnlockIndex();
   }
 

@@ -64,6 +64,9 @@ public class PoppableManager : MonoBehaviour {
 	}
 
 	public void WillPop(Poppable poppable) {
+		// A new pending pop counts as activity, so the safety net does not drop a chain that has
+		// not popped yet.
+		timeOfLastPop = Time.realtimeSinceStartup;
 		if(!willPopList.Contains(poppable))
 			willPopList.Add(poppable);
 

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -43,6 +46,53 @@ public class Player
 			printed.Append(host.Run(command));
 		return printed.ToString();
 	}
+
+	/// <summary>One line of `list TAG`: name, position, colour and, for fish, state.</summary>
+	public class Thing
+	{
+		public string name, color, state;
+		public float x, y;
+	}
+
+	/// <summary>The objects `list TAG` prints.</summary>
+	public List<Thing> List(string tag)
+	{
+		List<Thing> things = new List<Thing>();
+		foreach (string line in Do("list " + tag).Split('\n', StringSplitOptions.RemoveEmptyEntries)) {
+			int open = line.IndexOf(" ("), close = line.IndexOf(')', Math.Max(open, 0));
+			if (open < 0 || close < 0)
+				continue;
+			string[] xy = line.Substring(open + 2, close - open - 2).Split(", ");
+			string[] rest = line.Substring(close + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			things.Add(new Thing {
+				name = line.Substring(0, open),
+				x = float.Parse(xy[0], CultureInfo.InvariantCulture),
+				y = float.Parse(xy[1], CultureInfo.InvariantCulture),
+				color = rest.Length > 0 ? rest[0] : null,
+				state = rest.Length > 1 ? rest[1] : null,
+			});
+		}
+		return things;
+	}
+
+	public Thing LoadedFish() => List("Fish").First(f => f.state == "Loaded");
+
+	/// <summary>Opens level N's start dialog from the map and plays it.</summary>
+	public void PlayLevel(int level)
+	{
+		Do("tap LevelPoint" + level, "wait 1", "tap PlayButton", "wait 2");
+	}
+
+	/// <summary>Aims from the loaded fish toward (x, y), releases, and lets the shot run.</summary>
+	public string Shoot(float x, float y, float seconds = 3f)
+	{
+		Thing fish = LoadedFish();
+		return Do(Point("press", fish.x, fish.y), Point("move", x, y), "wait 0.2", "release", "wait " + Num(seconds));
+	}
+
+	public static string Point(string command, float x, float y) => command + " " + Num(x) + " " + Num(y);
+
+	static string Num(float value) => value.ToString("0.###", CultureInfo.InvariantCulture);
 
 	/// <summary>Everything printed since the start: log lines, stand-in event lines, command output.</summary>
 	public string Log => log.ToString();
