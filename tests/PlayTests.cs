@@ -24,7 +24,7 @@ public class PlayTests
 		for (int n = 1; n <= 10; n++) {
 			LevelData data = Levels.levels[n];
 			player.PlayLevel(n);
-			List<Seen> bubbles = Listed(player, "Bubble");
+			List<Player.Thing> bubbles = player.List("Bubble");
 			HashSet<string> allowed = new HashSet<string>(colorNames.Where((c, i) => data.colorChances[i] > 0));
 			if (data.typeChanceNonMatchGoal > 0) allowed.Add("Grey");
 			if (data.tubePositions != null) allowed.Add("White");
@@ -33,8 +33,8 @@ public class PlayTests
 			Assert.True(bubbles.Count > 10, "level " + n + " has a field of bubbles");
 			Assert.Contains(bubbles, b => b.name == "BubbleTrappedFish");
 			Assert.All(bubbles, b => Assert.Contains(b.color, allowed));
-			Assert.Equal(2, Listed(player, "Wall").Count);
-			Assert.Equal(data.catcherPositions.Length, Listed(player, "FishCatcher").Count);
+			Assert.Equal(2, player.List("Wall").Count);
+			Assert.Equal(data.catcherPositions.Length, player.List("FishCatcher").Count);
 			Assert.Equal(data.netPositions != null, ActiveChildren(level.Find("Nets")) > 0);
 			Assert.Equal(data.tubePositions?.Length ?? 0, UnityEngine.Object.FindObjectsOfType<PollutionTube>().Length);
 			Assert.Equal(data.tubePositions?.Length ?? 0, bubbles.Count(b => b.name == "BubbleTubePlug"));
@@ -73,11 +73,11 @@ public class PlayTests
 		// Level 1 is mirrored along both axes; level 3 keeps two rows and pastes them twice above.
 		Player player = NewGameWith(("OnPathLvCompletedTo", 2));
 		player.PlayLevel(1);
-		List<Seen> mirrored = Listed(player, "Bubble");
-		List<Seen> catchers = Listed(player, "FishCatcher");
+		List<Player.Thing> mirrored = player.List("Bubble");
+		List<Player.Thing> catchers = player.List("FishCatcher");
 		player.Do("tap QuitLevelButton", "wait 1");
 		player.PlayLevel(3);
-		List<Seen> copied = Listed(player, "Bubble");
+		List<Player.Thing> copied = player.List("Bubble");
 
 		Assert.All(mirrored, b => Assert.True(OnHexGrid(b.x, b.y), b.x + ", " + b.y + " is on the hex grid"));
 		Assert.Equal(mirrored.Count, mirrored.Select(b => Key(b.x, b.y)).Distinct().Count());
@@ -88,7 +88,7 @@ public class PlayTests
 			Levels.levels[1].catcherPositions.Select(g => Layout.GridPositionToVector2(g)).Select(v => Key(v.x, v.y)).OrderBy(k => k),
 			catchers.Select(c => Key(c.x, c.y)).OrderBy(k => k));
 
-		List<IGrouping<float, Seen>> rows = copied.GroupBy(b => b.y).OrderBy(r => r.Key).ToList();
+		List<IGrouping<float, Player.Thing>> rows = copied.GroupBy(b => b.y).OrderBy(r => r.Key).ToList();
 		Assert.Equal(2 * (1 + Levels.levels[3].copyPasteRowCopies), rows.Count);
 		for (int r = 0; r + 2 < rows.Count; r++) {
 			Assert.InRange(rows[r + 2].Key - rows[r].Key, 2 * Layout.rowHeight - 0.015f, 2 * Layout.rowHeight + 0.015f);
@@ -103,7 +103,7 @@ public class PlayTests
 	{
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 
 		player.Do(Player.Point("press", fish.x, fish.y), Player.Point("move", fish.x + 0.5f, fish.y + 3f), "wait 0.3");
 		List<Transform> dots = AimDots();
@@ -129,7 +129,7 @@ public class PlayTests
 		for (int i = 0; i < 2; i++) {
 			Player player = NewGameWith(("Longer AimCompleted", levels[i]));
 			player.PlayLevel(1);
-			Seen fish = Loaded(player);
+			Player.Thing fish = player.LoadedFish();
 			// Sideways below the water line: no bubble shortens the path.
 			player.Do(Player.Point("press", fish.x, fish.y), Player.Point("move", fish.x + 2f, fish.y - 0.5f), "wait 0.3");
 			List<Transform> dots = AimDots();
@@ -148,7 +148,7 @@ public class PlayTests
 	{
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Fish launched = FishAt(fish);
 
 		player.Do(Player.Point("press", fish.x, fish.y), Player.Point("move", fish.x - 0.3f, fish.y + 3f), "wait 0.1", "release", "wait 0.1");
@@ -160,10 +160,10 @@ public class PlayTests
 		Assert.Contains("PercentBarMatchableFish/Label = 14 Fish Left", player.Do("show"));
 
 		WaitForTurn(player);
-		Seen next = Loaded(player);
+		Player.Thing next = player.LoadedFish();
 		Assert.NotSame(launched, FishAt(next));
 		Assert.True(!launched || launched.state == Fish.Status.Quit, "the launched fish is spent");
-		Assert.Contains(Listed(player, "Fish"), f => f.state == "Idle" || f.state == "Reserve");
+		Assert.Contains(player.List("Fish"), f => f.state == "Idle" || f.state == "Reserve");
 		Assert.True(Vector2.Distance(new Vector2(next.x, next.y), new Vector2(fish.x, fish.y)) < 0.6f, "the next fish waits at the catcher");
 	}
 
@@ -172,15 +172,15 @@ public class PlayTests
 	{
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
-		Seen loaded = Loaded(player);
-		Seen waiting = Listed(player, "Fish").Single(f => f.state == "Idle");
+		Player.Thing loaded = player.LoadedFish();
+		Player.Thing waiting = player.List("Fish").Single(f => f.state == "Idle");
 		Fish wasLoaded = FishAt(loaded), wasWaiting = FishAt(waiting);
 
 		player.Do(Player.Point("press", waiting.x, waiting.y), "release", "wait 2");
 
 		Assert.Equal(Fish.Status.Loaded, wasWaiting.state);
 		Assert.Contains(wasLoaded.state, new[] { Fish.Status.Idle, Fish.Status.Reserve });
-		Assert.Equal(waiting.color, Loaded(player).color);
+		Assert.Equal(waiting.color, player.LoadedFish().color);
 		Assert.True(Vector2.Distance(wasWaiting.transform.position, new Vector2(loaded.x, loaded.y)) < 0.6f, "the swapped fish moved to the catcher");
 		Assert.Contains("15 Fish Left", player.Do("show"));
 	}
@@ -219,9 +219,9 @@ public class PlayTests
 	{
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Fish swimmer = FishAt(fish);
-		Seen otherCatcher = Listed(player, "FishCatcher").Single(c => c.x > 0);
+		Player.Thing otherCatcher = player.List("FishCatcher").Single(c => c.x > 0);
 
 		// A gentle shot, a little above the waiting fish, that comes to rest at the right starfish.
 		Release(player, fish, fish.x + 1.25f, fish.y + 0.15f);
@@ -232,11 +232,11 @@ public class PlayTests
 		Assert.Contains("14 Fish Left", player.Do("show"));
 
 		WaitForTurn(player);
-		Release(player, Loaded(player), swimmer.transform.position.x, swimmer.transform.position.y - 2f);
+		Release(player, player.LoadedFish(), swimmer.transform.position.x, swimmer.transform.position.y - 2f);
 		WaitForTurn(player);
 
 		Assert.Contains("14 Fish Left", player.Do("wait 2", "show"));
-		Seen next = Loaded(player);
+		Player.Thing next = player.LoadedFish();
 		Assert.NotSame(swimmer, FishAt(next));
 		Assert.True(Vector2.Distance(new Vector2(next.x, next.y), new Vector2(otherCatcher.x, otherCatcher.y)) < 0.6f, "the next fish loads at the new starfish");
 	}
@@ -248,17 +248,17 @@ public class PlayTests
 		player.PlayLevel(1);
 
 		// Down below the off-limits line.
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Fish diver = FishAt(fish);
 		Release(player, fish, fish.x, fish.y - 3f);
 		player.Do("wait 0.5");
 		Assert.True(diver.transform.position.y < ClustersManager().yOffLimits);
 		Assert.Equal(Fish.Status.Quit, diver.state);
 		WaitForTurn(player);
-		Assert.NotSame(diver, FishAt(Loaded(player)));
+		Assert.NotSame(diver, FishAt(player.LoadedFish()));
 
 		// A short swim up that stops in open water.
-		fish = Loaded(player);
+		fish = player.LoadedFish();
 		Fish drifter = FishAt(fish);
 		Release(player, fish, fish.x + 0.3f, fish.y + 0.5f);
 		player.Do("wait 0.8");
@@ -266,7 +266,7 @@ public class PlayTests
 		WaitForTurn(player);
 		Assert.Equal(Fish.Status.Quit, drifter.state);
 		Assert.True(drifter.energy > 0 && drifter.transform.position.y > ClustersManager().yOffLimits);
-		Assert.NotSame(drifter, FishAt(Loaded(player)));
+		Assert.NotSame(drifter, FishAt(player.LoadedFish()));
 		Assert.Contains("13 Fish Left", player.Do("show"));
 	}
 
@@ -278,8 +278,8 @@ public class PlayTests
 		// Level 2: the red fish's first shot meets the red pair at the lower right.
 		Player player = NewGameWith(("OnPathLvCompletedTo", 1));
 		player.PlayLevel(2);
-		Seen fish = Loaded(player);
-		Seen target = Listed(player, "Bubble").Where(b => b.color == fish.color).OrderBy(b => b.y).First();
+		Player.Thing fish = player.LoadedFish();
+		Player.Thing target = player.List("Bubble").Where(b => b.color == fish.color).OrderBy(b => b.y).First();
 		GameObject[] pair = BubblesNear(target, 0.6f).Where(b => b.GetComponent<Colorable>().color == ColorOf(fish.color)).ToArray();
 		Assert.Equal(2, pair.Length);
 
@@ -296,9 +296,9 @@ public class PlayTests
 	{
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Fish swimmer = FishAt(fish);
-		Seen target = Listed(player, "Bubble").Where(b => b.color != fish.color).OrderBy(b => b.y).ThenBy(b => b.x).First();
+		Player.Thing target = player.List("Bubble").Where(b => b.color != fish.color).OrderBy(b => b.y).ThenBy(b => b.x).First();
 		GameObject targetGO = BubblesNear(target, 0.1f).Single();
 		int count = GameObject.FindGameObjectsWithTag("Bubble").Length;
 
@@ -322,7 +322,7 @@ public class PlayTests
 		Player player = Player.NewGame();
 		player.PlayLevel(1);
 		SwapTo(player, "Yellow");
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 
 		Release(player, fish, -1f, -0.86f);
 		List<Floatable> sinking = new List<Floatable>();
@@ -351,8 +351,8 @@ public class PlayTests
 		// Level 4: both first fish are blue; the blue group at the bottom holds three oiled goals.
 		Player player = NewGameWith(("OnPathLvCompletedTo", 3));
 		player.PlayLevel(4);
-		Seen fish = Loaded(player);
-		Seen target = Listed(player, "Bubble").Single(b => b.color == fish.color && b.x == 0f && b.y < 0f && b.y > -1f);
+		Player.Thing fish = player.LoadedFish();
+		Player.Thing target = player.List("Bubble").Single(b => b.color == fish.color && b.x == 0f && b.y < 0f && b.y > -1f);
 		List<Matchable> oiled = UnityEngine.Object.FindObjectsOfType<Matchable>().Where(m => m.oiled && m.colorable.color == ColorOf(fish.color)).ToList();
 
 		Release(player, fish, target.x, target.y);
@@ -364,7 +364,7 @@ public class PlayTests
 		Assert.All(cleaned, m => Assert.True(m.tag == "Bubble" && m.GetComponent<Goal>(), "a cleaned goal stays"));
 
 		Matchable second = cleaned.OrderBy(m => m.transform.position.y).First();
-		fish = Loaded(player);
+		fish = player.LoadedFish();
 		Assert.Equal("Blue", fish.color);
 		Release(player, fish, second.transform.position.x, second.transform.position.y);
 		player.Do("wait 2.5");
@@ -381,7 +381,7 @@ public class PlayTests
 		Assert.All(greys, g => Assert.Null(g.GetComponent<Matchable>()));
 
 		// A fish hitting a grey goal leaves it where it is.
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Colorable lowest = greys.OrderBy(g => g.transform.position.y).First();
 		Release(player, fish, lowest.transform.position.x, lowest.transform.position.y);
 		WaitForTurn(player);
@@ -411,7 +411,7 @@ public class PlayTests
 
 		List<string> shots = new List<string>();
 		for (int load = 2; load <= 7; load++) {
-			Seen fish = Loaded(player);
+			Player.Thing fish = player.LoadedFish();
 			Fish spent = FishAt(fish);
 			Release(player, fish, fish.x, fish.y - 3f);
 			string fired = "";
@@ -421,7 +421,7 @@ public class PlayTests
 					for (int t = 0; t < tubes.Length; t++)
 						if (Vector2.Distance(m.transform.position, tubes[t].transform.position) < 0.6f)
 							fired += t == 0 ? "L" : "R";
-				if (Loaded(player) != null && FishAt(Loaded(player)) != spent)
+				if (player.LoadedFish() != null && FishAt(player.LoadedFish()) != spent)
 					fired += "|";
 			}
 			WaitForTurn(player);
@@ -440,9 +440,9 @@ public class PlayTests
 		Player player = NewGameWith(("OnPathLvCompletedTo", 9));
 		player.PlayLevel(10);
 		PollutionTube[] tubes = UnityEngine.Object.FindObjectsOfType<PollutionTube>();
-		Seen plug = Listed(player, "Bubble").Where(b => b.name == "BubbleTubePlug").OrderBy(b => b.y).First();
+		Player.Thing plug = player.List("Bubble").Where(b => b.name == "BubbleTubePlug").OrderBy(b => b.y).First();
 
-		Release(player, Loaded(player), plug.x + 0.25f, plug.y - 0.7f);
+		Release(player, player.LoadedFish(), plug.x + 0.25f, plug.y - 0.7f);
 		WaitForTurn(player);
 
 		Assert.True(tubes.Any(t => t.Plugged()), "a plug popped");
@@ -453,7 +453,7 @@ public class PlayTests
 		HashSet<GameObject> known = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<Matchable>().Select(m => m.gameObject));
 		for (int load = 0; load < 3; load++) {
 			WaitForTurn(player);
-			Seen fish = Loaded(player);
+			Player.Thing fish = player.LoadedFish();
 			Release(player, fish, fish.x, fish.y - 3f);
 			for (int i = 0; i < 20; i++) {
 				player.Do("wait 0.1");
@@ -469,7 +469,7 @@ public class PlayTests
 		// Level 6: the first fish, red, pops a big red group; the puffer takes the nearest red bubble.
 		Player player = NewGameWith(("OnPathLvCompletedTo", 5), ("PufferCompleted", 1));
 		player.PlayLevel(6);
-		Seen fish = Loaded(player);
+		Player.Thing fish = player.LoadedFish();
 		Assert.Equal("Red", fish.color);
 
 		Release(player, fish, 0f, -0.86f);
@@ -482,17 +482,17 @@ public class PlayTests
 		Assert.Equal(1f, Time.timeScale);
 
 		// Spend fish of other colours until a red one is ready.
-		for (int i = 0; i < 10 && Loaded(player).color != "Red"; i++) {
-			Seen waiting = Listed(player, "Fish").FirstOrDefault(f => f.state == "Idle");
+		for (int i = 0; i < 10 && player.LoadedFish().color != "Red"; i++) {
+			Player.Thing waiting = player.List("Fish").FirstOrDefault(f => f.state == "Idle");
 			if (waiting != null && waiting.color == "Red") {
 				SwapTo(player, "Red");
 			} else {
-				fish = Loaded(player);
+				fish = player.LoadedFish();
 				Release(player, fish, fish.x, fish.y - 3f);
 				WaitForTurn(player);
 			}
 		}
-		fish = Loaded(player);
+		fish = player.LoadedFish();
 		Assert.Equal("Red", fish.color);
 		List<GameObject> around = BubblesNear(puffer.transform.position, 0.6f).Where(b => b != puffer.gameObject).ToList();
 		Assert.Contains(around, b => b.GetComponent<Colorable>().color != Colors.Red);
@@ -519,7 +519,7 @@ public class PlayTests
 			GameObject affirmation = LevelRefs().affirmationGO;
 			Assert.False(affirmation.activeSelf);
 
-			Release(player, Loaded(player), 0f, -0.86f);
+			Release(player, player.LoadedFish(), 0f, -0.86f);
 			List<string> points = WatchPoints(player, 3f);
 
 			float pop = XPLevels.pointsForBubblePop * XPLevels.XPMult(6), drop = XPLevels.pointsForBubbleDrop * XPLevels.XPMult(6);
@@ -611,8 +611,8 @@ public class PlayTests
 		// Level 2: the first shot pops three; the other fourteen fish are sent down.
 		Player player = NewGameWith(("OnPathLvCompletedTo", 1));
 		player.PlayLevel(2);
-		Seen fish = Loaded(player);
-		Seen target = Listed(player, "Bubble").Where(b => b.color == fish.color).OrderBy(b => b.y).First();
+		Player.Thing fish = player.LoadedFish();
+		Player.Thing target = player.List("Bubble").Where(b => b.color == fish.color).OrderBy(b => b.y).First();
 		Release(player, fish, target.x, target.y);
 		WaitForTurn(player);
 		player.Do("wait 1");
@@ -620,7 +620,7 @@ public class PlayTests
 		Assert.True(points > 0);
 
 		for (int i = 0; i < 30 && !player.Do("show").Contains("LoseDialog/"); i++) {
-			fish = Loaded(player);
+			fish = player.LoadedFish();
 			Release(player, fish, fish.x, fish.y - 3f);
 			WaitForTurn(player);
 		}
@@ -664,35 +664,6 @@ public class PlayTests
 
 	// ---- helpers ---------------------------------------------------------------------------------
 
-	/// <summary>One line of `list TAG` (names may hold "(Clone)").</summary>
-	class Seen
-	{
-		public string name, color, state;
-		public float x, y;
-	}
-
-	static readonly Regex listLine = new Regex(@"^(.*) \((-?[\d.]+), (-?[\d.]+)\)\s*(\S*)\s*(\S*)$");
-
-	static List<Seen> Listed(Player player, string tag)
-	{
-		List<Seen> seen = new List<Seen>();
-		foreach (string line in player.Do("list " + tag).Split('\n', StringSplitOptions.RemoveEmptyEntries)) {
-			Match m = listLine.Match(line.Trim());
-			if (!m.Success)
-				continue;
-			seen.Add(new Seen {
-				name = m.Groups[1].Value,
-				x = float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture),
-				y = float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture),
-				color = m.Groups[4].Value.Length > 0 ? m.Groups[4].Value : null,
-				state = m.Groups[5].Value.Length > 0 ? m.Groups[5].Value : null,
-			});
-		}
-		return seen;
-	}
-
-	static Seen Loaded(Player player) => Listed(player, "Fish").FirstOrDefault(f => f.state == "Loaded");
-
 	/// <summary>A new game whose save holds these values, started again so that it loads them.</summary>
 	static Player NewGameWith(params (string key, int value)[] saves)
 	{
@@ -704,7 +675,7 @@ public class PlayTests
 
 	/// <summary>Presses on the fish, drags to (x, y) and lets go; the pointer is moved again just
 	/// before the release, as the camera may have moved.</summary>
-	static void Release(Player player, Seen fish, float x, float y)
+	static void Release(Player player, Player.Thing fish, float x, float y)
 	{
 		player.Do(Player.Point("press", fish.x, fish.y), Player.Point("move", x, y), "wait 0.1", Player.Point("move", x, y), "release", "wait 0.1");
 	}
@@ -713,8 +684,8 @@ public class PlayTests
 	static void WaitForTurn(Player player)
 	{
 		for (int i = 0; i < 80; i++) {
-			List<Seen> fish = Listed(player, "Fish");
-			Seen loaded = fish.FirstOrDefault(f => f.state == "Loaded");
+			List<Player.Thing> fish = player.List("Fish");
+			Player.Thing loaded = fish.FirstOrDefault(f => f.state == "Loaded");
 			if (loaded != null && !fish.Any(f => f.state == "Live")
 				&& Vector2.Distance(new Vector2(loaded.x, loaded.y), FishManager().activeCatcher.transform.position) < 0.35f
 				&& FishAt(loaded).rb.velocity.magnitude < 1.5f && Camera.main.GetComponent<Rigidbody>().velocity.magnitude < 0.2f)
@@ -728,10 +699,10 @@ public class PlayTests
 	/// <summary>Taps the waiting fish if it has the colour, and waits for it to settle at the starfish.</summary>
 	static void SwapTo(Player player, string color)
 	{
-		Seen waiting = Listed(player, "Fish").Single(f => f.state == "Idle");
+		Player.Thing waiting = player.List("Fish").Single(f => f.state == "Idle");
 		Assert.Equal(color, waiting.color);
 		player.Do(Player.Point("press", waiting.x, waiting.y), "release", "wait 2");
-		Assert.Equal(color, Loaded(player).color);
+		Assert.Equal(color, player.LoadedFish().color);
 	}
 
 	/// <summary>
@@ -748,15 +719,15 @@ public class PlayTests
 			WaitForTurn(player);
 			if (player.Do("show").Contains("Dialog/"))
 				break;
-			List<Seen> fish = Listed(player, "Fish");
-			List<Seen> bubbles = Listed(player, "Bubble");
-			Seen loaded = fish.FirstOrDefault(f => f.state == "Loaded");
-			Seen waiting = fish.FirstOrDefault(f => f.state == "Idle");
+			List<Player.Thing> fish = player.List("Fish");
+			List<Player.Thing> bubbles = player.List("Bubble");
+			Player.Thing loaded = fish.FirstOrDefault(f => f.state == "Loaded");
+			Player.Thing waiting = fish.FirstOrDefault(f => f.state == "Idle");
 			if (loaded == null || bubbles.Count == 0) {
 				player.Do("wait 0.5");
 				continue;
 			}
-			(Seen target, float score) = BestTarget(bubbles, loaded);
+			(Player.Thing target, float score) = BestTarget(bubbles, loaded);
 			if (waiting != null && !swapped && BestTarget(bubbles, waiting).score > score + 1) {
 				player.Do(Player.Point("press", waiting.x, waiting.y), "release", "wait 0.75");
 				swapped = true;
@@ -764,11 +735,11 @@ public class PlayTests
 			}
 			swapped = false;
 			if (target == null && timer)
-				target = new Seen { x = loaded.x, y = loaded.y - 2f };
+				target = new Player.Thing { x = loaded.x, y = loaded.y - 2f };
 			else if (target == null)
 				target = bubbles.Where(b => b.color == loaded.color).OrderBy(b => b.y).FirstOrDefault() ?? bubbles.OrderBy(b => b.y).First();
 			Release(player, loaded, target.x, target.y);
-			if (Listed(player, "Fish").Any(f => f.state == "Live"))
+			if (player.List("Fish").Any(f => f.state == "Live"))
 				shots++;
 			else
 				player.Do("wait 0.25");
@@ -776,14 +747,14 @@ public class PlayTests
 		WaitForTurn(player);
 	}
 
-	static (Seen target, float score) BestTarget(List<Seen> bubbles, Seen fish)
+	static (Player.Thing target, float score) BestTarget(List<Player.Thing> bubbles, Player.Thing fish)
 	{
-		Seen best = null;
+		Player.Thing best = null;
 		float bestScore = 0f;
-		foreach (Seen b in bubbles.Where(b => b.color == fish.color)) {
+		foreach (Player.Thing b in bubbles.Where(b => b.color == fish.color)) {
 			if (!PathClear(bubbles, fish, b))
 				continue;
-			List<Seen> group = new List<Seen> { b };
+			List<Player.Thing> group = new List<Player.Thing> { b };
 			for (int i = 0; i < group.Count; i++)
 				group.AddRange(bubbles.Where(n => n.color == b.color && !group.Contains(n)
 					&& Math.Abs(n.x - group[i].x) < 0.6f && Math.Abs(n.y - group[i].y) < 0.5f).ToList());
@@ -800,11 +771,11 @@ public class PlayTests
 	}
 
 	/// <summary>No other bubble within a fish's reach of the straight path up to the target.</summary>
-	static bool PathClear(List<Seen> bubbles, Seen fish, Seen target)
+	static bool PathClear(List<Player.Thing> bubbles, Player.Thing fish, Player.Thing target)
 	{
 		Vector2 from = new Vector2(fish.x, fish.y), to = new Vector2(target.x, target.y);
 		to -= (to - from).normalized * 0.5f;
-		foreach (Seen b in bubbles.Where(b => b != target)) {
+		foreach (Player.Thing b in bubbles.Where(b => b != target)) {
 			Vector2 p = new Vector2(b.x, b.y);
 			float t = Mathf.Clamp01(Vector2.Dot(p - from, to - from) / (to - from).sqrMagnitude);
 			if (Vector2.Distance(p, from + t * (to - from)) <= 0.55f)
@@ -839,12 +810,12 @@ public class PlayTests
 		return points;
 	}
 
-	static List<GameObject> BubblesNear(Seen seen, float radius) => BubblesNear(new Vector2(seen.x, seen.y), radius);
+	static List<GameObject> BubblesNear(Player.Thing seen, float radius) => BubblesNear(new Vector2(seen.x, seen.y), radius);
 
 	static List<GameObject> BubblesNear(Vector2 pos, float radius) =>
 		GameObject.FindGameObjectsWithTag("Bubble").Where(b => Vector2.Distance(b.transform.position, pos) < radius).ToList();
 
-	static Fish FishAt(Seen seen) =>
+	static Fish FishAt(Player.Thing seen) =>
 		UnityEngine.Object.FindObjectsOfType<Fish>().OrderBy(f => Vector2.Distance(f.transform.position, new Vector2(seen.x, seen.y))).First();
 
 	static ColorType ColorOf(string name) => (ColorType)typeof(Colors).GetField(name).GetValue(null);

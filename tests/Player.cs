@@ -75,19 +75,12 @@ public class Player
 		return things;
 	}
 
-	public Thing LoadedFish() => List("Fish").First(f => f.state == "Loaded");
+	public Thing LoadedFish() => List("Fish").FirstOrDefault(f => f.state == "Loaded");
 
 	/// <summary>Opens level N's start dialog from the map and plays it.</summary>
 	public void PlayLevel(int level)
 	{
 		Do("tap LevelPoint" + level, "wait 1", "tap PlayButton", "wait 2");
-	}
-
-	/// <summary>Aims from the loaded fish toward (x, y), releases, and lets the shot run.</summary>
-	public string Shoot(float x, float y, float seconds = 3f)
-	{
-		Thing fish = LoadedFish();
-		return Do(Point("press", fish.x, fish.y), Point("move", x, y), "wait 0.2", "release", "wait " + Num(seconds));
 	}
 
 	public static string Point(string command, float x, float y) => command + " " + Num(x) + " " + Num(y);

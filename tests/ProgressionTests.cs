@@ -31,34 +31,11 @@ public class ProgressionTests
 		return player.Restart();
 	}
 
-	/// <summary>`list TAG` read line by line; the name may hold "(Clone)".</summary>
-	static List<Player.Thing> Things(Player player, string tag)
-	{
-		List<Player.Thing> things = new List<Player.Thing>();
-		foreach (string line in player.Do("list " + tag).Split('\n', StringSplitOptions.RemoveEmptyEntries)) {
-			int open = line.IndexOf(" ("), close = open < 0 ? -1 : line.IndexOf(')', open);
-			if (close < 0)
-				continue;
-			string[] xy = line.Substring(open + 2, close - open - 2).Split(", ");
-			string[] rest = line.Substring(close + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			things.Add(new Player.Thing {
-				name = line.Substring(0, open),
-				x = float.Parse(xy[0], CultureInfo.InvariantCulture),
-				y = float.Parse(xy[1], CultureInfo.InvariantCulture),
-				color = rest.Length > 0 ? rest[0] : null,
-				state = rest.Length > 1 ? rest[1] : null,
-			});
-		}
-		return things;
-	}
-
-	static Player.Thing LoadedFish(Player player) => Things(player, "Fish").First(f => f.state == "Loaded");
-
 	/// <summary>Aims the loaded fish at a direction (degrees, 90 = straight up) at full force and
 	/// lets the shot run.</summary>
 	static void ShootAtAngle(Player player, float degrees, float seconds = 4f)
 	{
-		Player.Thing fish = LoadedFish(player);
+		Player.Thing fish = player.LoadedFish();
 		float rad = degrees * Mathf.Deg2Rad;
 		player.Do(Player.Point("press", fish.x, fish.y),
 			Player.Point("move", fish.x + 3f * Mathf.Cos(rad), fish.y + 3f * Mathf.Sin(rad)),
@@ -119,7 +96,7 @@ public class ProgressionTests
 		// In play the fish's launch force now caps at level 2's 101 instead of 100.
 		player.Do("tap TimerSpeedUpsDialog/CloseButton");
 		player.PlayLevel(1);
-		Player.Thing fish = LoadedFish(player);
+		Player.Thing fish = player.LoadedFish();
 		player.Do(Player.Point("press", fish.x, fish.y), Player.Point("move", fish.x, fish.y + 8f), "wait 0.1");
 		Assert.Equal(101f, UnityEngine.Object.FindObjectOfType<FishManager>().LaunchForce().magnitude, 3);
 	}
@@ -210,10 +187,10 @@ public class ProgressionTests
 		// pops the five reds, and the lone red turns into the Puffer.
 		ShootAtAngle(player, 105f);
 		ShootAtAngle(player, 42f);
-		Assert.DoesNotContain(Things(player, "Bubble"), b => b.name.StartsWith("SuperBubble"));
+		Assert.DoesNotContain(player.List("Bubble"), b => b.name.StartsWith("SuperBubble"));
 		ShootAtAngle(player, 110f, 1f);
 
-		Player.Thing puffer = Assert.Single(Things(player, "Bubble"), b => b.name == "SuperBubble4(Clone)");
+		Player.Thing puffer = Assert.Single(player.List("Bubble"), b => b.name == "SuperBubble4(Clone)");
 		Assert.Equal("Red", puffer.color);
 		Assert.Equal(0.4f, UnityEngine.Object.FindObjectOfType<PufferFish>().popRadius, 3);
 		Assert.Contains("TutorialPanel/Text = Puffer pops bubbles all around.", player.Do("show"));
