@@ -31,7 +31,7 @@ static class Prefabs
 			string name = "SuperBubble" + i;
 			Register("Level/" + name, () => SuperBubblePfb(name));
 		}
-		Register("Level/WinDanceFish", WinDanceFishPfb);
+		Register("Level/WinDanceFish", () => EscapedFishPfb("WinDanceFish"));
 		Register("Map/MapPathText", MapPathTextPfb);
 		Register("Map/UnlockedParticles", () => Go("UnlockedParticles"));
 		Register("UI/PointsEarnedText", PointsEarnedTextPfb);
@@ -44,7 +44,7 @@ static class Prefabs
 		// Prefabs that inspector fields hold.
 		colorMatchFish = Engine.BuildPrefab(() => FishPfb("ColorMatchFish", false));
 		colorlessFish = Engine.BuildPrefab(() => FishPfb("ColorlessFish", true));
-		escapedFish = Engine.BuildPrefab(EscapedFishPfb);
+		escapedFish = Engine.BuildPrefab(() => EscapedFishPfb("EscapedFish"));
 		speedUpRow = Engine.BuildPrefab(SpeedUpRowPfb);
 		mermaidIdleOrange = Engine.BuildPrefab(() => MermaidPfb("MermaidIdleOrange"));
 		mermaidIdlePink = Engine.BuildPrefab(() => MermaidPfb("MermaidIdlePink"));
@@ -175,17 +175,6 @@ static class Prefabs
 		return go;
 	}
 
-	static GameObject WinDanceFishPfb()
-	{
-		GameObject go = Go("WinDanceFish");
-		FishMeshOf(go);
-		go.Add<Rigidbody2D>();
-		go.Add<EscapedFish>();
-		go.Add<ColorableFish>();
-		go.Add<KillTimer>();
-		return go;
-	}
-
 	// ---- Fish (FishManager's inspector fields) -----------------------------------------------
 
 	/// <summary>Child 0 is the mesh that Swimmable and EscapedFish turn.</summary>
@@ -218,9 +207,10 @@ static class Prefabs
 		return go;
 	}
 
-	static GameObject EscapedFishPfb()
+	/// <summary>A freed fish that swims away and is removed later; the win dance fish are the same.</summary>
+	static GameObject EscapedFishPfb(string name)
 	{
-		GameObject go = Go("EscapedFish");
+		GameObject go = Go(name);
 		FishMeshOf(go);
 		go.Add<Rigidbody2D>();
 		go.Add<EscapedFish>();
