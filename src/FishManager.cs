@@ -152,6 +152,9 @@ public class FishManager : MonoBehaviour {
 	}
 
 	void ChooseAFishTypeToLoad () {
+		// The level may have been left while the load waited.
+		if (!activeCatcher)
+			return;
 		if (!loadedFish) {
 			if (lastReservedFish) {
 				loadedFish = lastReservedFish;
