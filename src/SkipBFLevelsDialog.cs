@@ -20,6 +20,7 @@ public class SkipBFLevelsDialog : MonoBehaviour {
         // CompletePathTo() updates their current progress; it expects a level NUMBER to put them at
         // (not the number of levels completed).
         mr.mapPathMG.CompletePathTo(4, false);      // 4 => level number
+        mr.mapPathMG.SaveMapData();
 
         // this [LoadLevel] call should show level 5.
         LoadLevel(5);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: camera, renderers, materials, audio, animation, lights, canvas group
-// and IMGUI labels, as plain data. Nothing is drawn or played; AudioSource records what played and
+// and IMGUI labels, as plain data. Nothing is drawn or played; AudioSource records and prints what played and
 // GUI.Label keeps its text in Engine.guiLabels.
 using System.Collections.Generic;
 
@@ -139,7 +139,7 @@ namespace UnityEngine
 		public bool interactable = true, blocksRaycasts = true;
 	}
 
-	// Plays nothing; each Play/PlayOneShot/PlayClipAtPoint adds the clip's name to AudioSource.played.
+	// Plays nothing; each Play/PlayOneShot/PlayClipAtPoint adds the clip's name to AudioSource.played and prints it.
 	public class AudioSource : Behaviour
 	{
 		public static readonly List<string> played = new List<string>();
@@ -149,7 +149,12 @@ namespace UnityEngine
 		public bool loop, mute, playOnAwake = true;
 		public bool isPlaying;
 
-		static void Record(AudioClip c) => played.Add(c != null ? c.name : "null");
+		static void Record(AudioClip c)
+		{
+			string name = c != null ? c.name : "null";
+			played.Add(name);
+			System.Console.Out.WriteLine("[Audio] Play " + name);
+		}
 
 		public void Play() { Record(clip); isPlaying = clip != null; }
 		public void PlayOneShot(AudioClip c) => Record(c);

@@ -157,6 +157,14 @@ public class MapTests
 
 		shown = player.Do("tap BackButton", "wait 1", "show");
 		Assert.Equal(new[] { "?", "1", "2", "3", "4", "5" }, MapLabels(shown));
+
+		// The skip is saved: a restart on the same save folder keeps levels 1 to 4 done and 5 open.
+		player.Restart();
+		for (int level = 1; level <= 4; level++) {
+			Assert.True(MapPath.onPathArray[level].completed, "after restart, level " + level);
+		}
+		Assert.True(MapPath.onPathArray[5].unlocked && !MapPath.onPathArray[5].completed);
+		Assert.False(MapPath.onPathArray[6].unlocked);
 	}
 
 	// ---- J5 choose a level --------------------------------------------------------------------------
