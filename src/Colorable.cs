@@ -176,7 +176,7 @@ public class Colorable : MonoBehaviour {
 			color = Colors.White;
 			SetAsGoalOil();
 		} else if (rend.sharedMaterial == colorMG.blackBubbleMat) {
-			SetAsGoalOil();
+			color = Colors.Black;
 		} else {
 			Debug.LogWarning ("Color undefined: " + rend.sharedMaterial);
 		}
@@ -298,6 +298,8 @@ public class Colorable : MonoBehaviour {
 			rend.sharedMaterial = colorMG.blueFishMat;
 		} else if (color == Colors.Purple) {
 			rend.sharedMaterial = colorMG.purpleFishMat;
+		} else if (color == Colors.White) {
+			rend.sharedMaterial = colorMG.whiteFishMat;
 		} else if (color == Colors.Grey) {
 			rend.sharedMaterial = colorMG.greyFishMat;
 		}

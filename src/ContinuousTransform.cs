@@ -12,7 +12,7 @@ public class ContinuousTransform : MonoBehaviour
 	public float posOscPeriod = 1;
 	
 	[System.NonSerialized]
-	public Quaternion currentRotation;
+	public Quaternion currentRotation = Quaternion.identity;
 	[System.NonSerialized]
 	public Vector3 currentPosition;
 	

@@ -183,10 +183,9 @@ public class Layout : MonoBehaviour {
         if (yIndex == 0) {
             xIndex = Mathf.RoundToInt(vPos.x / spaceBetweenColumns);
         } else {
-            // Here the 0.25 shift is taken off after dividing by the column width, so it counts as
-            // 0.25 columns rather than 0.25 units, which differs from the offset
-            // GridPositionToVector2 adds.
-            xIndex = Mathf.RoundToInt((vPos.x / spaceBetweenColumns) - yIndex % 2 * bubbleRad);
+            // The odd-row shift that GridPositionToVector2 adds is taken off before dividing by the
+            // column width.
+            xIndex = Mathf.RoundToInt((vPos.x - yIndex % 2 * bubbleRad) / spaceBetweenColumns);
         }
         return new GridPosition(xIndex, yIndex);
     }

@@ -57,8 +57,10 @@ public class LoseableTimer : MonoBehaviour {
 
 		// Overlay starts fully transparent and is re-enabled after HideRedundantUI turned it off,
 		// so it can fade in during the last seconds.
-		overlayImage.color = new Color (1,1,1,0);
-		timeLowOverlay.SetActive (true);
+		if (timeLowOverlay) {
+			overlayImage.color = new Color (1,1,1,0);
+			timeLowOverlay.SetActive (true);
+		}
 
     }
 
@@ -99,7 +101,7 @@ public class LoseableTimer : MonoBehaviour {
     }
 
 	void UpdateOverlayTransparency(){
-		if (levelOutOfTimeIn < 11) {
+		if (levelOutOfTimeIn < 11 && overlayImage) {
 			// Alpha rises as time runs out: at 10 s it is 1 - 10 * 0.076923 ≈ 0.23, at 0 s it is
 			// 1.
 			float alpha = 1 - (levelOutOfTimeIn * (0.076923f));
@@ -108,7 +110,7 @@ public class LoseableTimer : MonoBehaviour {
     }
 
 	public void LevelCompleted(){
-		overlayImage.color = new Color (1,1,1,0);
+		if (overlayImage) overlayImage.color = new Color (1,1,1,0);
         levelComplete = true;
 	}
 

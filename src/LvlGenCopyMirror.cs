@@ -43,6 +43,9 @@ public class LvlGenCopyMirror : MonoBehaviour
 				gL.DrawItem("NetOneWay", new Vector2(-pos.x, pos.y), gL.netsTrans, 
 										child.transform.localEulerAngles.z, "Net");
 			}
+			if (alongX && alongY && child.activeSelf && pos.x > 0.125f && pos.y > 0.1f) {
+				gL.DrawItem("NetOneWay", new Vector2(-pos.x, -pos.y), gL.netsTrans, 180, "Net");
+			}
 		}
 
 
@@ -69,6 +72,9 @@ public class LvlGenCopyMirror : MonoBehaviour
 				}
 				if (alongX && child.activeSelf && pos.x > 0.125f) {		
 					gL.DrawItem("Bubble", new Vector2(-pos.x, pos.y), lane, 0, "Bubble"); 
+				}
+				if (alongX && alongY && child.activeSelf && pos.x > 0.125f && pos.y > 0.1f) {
+					gL.DrawItem("Bubble", new Vector2(-pos.x, -pos.y), lane, 0, "Bubble");
 				}
 			} 
 		}

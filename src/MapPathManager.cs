@@ -153,9 +153,9 @@ public class MapPathManager : MonoBehaviour {
   }
 
   public void SpecialLevelCompleted(OffPathLevel offPathLevel) {
-    // Sets the mark to this level's index, not to the higher of the two, so beating an earlier
-    // side level again lowers it.
-    highestOffPathCompleted = offPathLevel.superBubUnlockIndex;
+    // Keeps the higher of the mark and this level's index, so beating an earlier side level again
+    // never lowers it.
+    highestOffPathCompleted = Mathf.Max(highestOffPathCompleted, offPathLevel.superBubUnlockIndex);
     offPathLevel.mapPath.Complete();
     SaveMapData();
   }

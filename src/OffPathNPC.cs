@@ -26,10 +26,10 @@ public class OffPathNPC : MonoBehaviour {
     if (!onPathMG) onPathMG = GameObject.Find("MapManagers").GetComponent<MapPathManager>();
     if (!mapPath) {
       mapPath = GetComponent<MapPathPoint>();
-      // The key is built only when mapPath is first cached, so dialogToShow has to be set before
-      // Awake.
-      completedKey = "OffPathNPCComplete" + dialogToShow;
     }
+    // Built on every call, also when mapPath was set in the inspector; dialogToShow has to be set
+    // before Awake.
+    completedKey = "OffPathNPCComplete" + dialogToShow;
     if (!dialogueMG) {
       dialogueMG = FindObjectOfType<MapDialogueManager>();
     }

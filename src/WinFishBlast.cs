@@ -81,7 +81,7 @@ public class WinFishBlast : MonoBehaviour {
 
 	void ConvertToBlastFish(GameObject fishGO) {
 		// Rainbow fish keep their own behavior and are launched unchanged.
-		if(fishGO.GetComponent<ColorMatchFish>().rainbowType)
+		if(fishGO.GetComponent<ColorMatchFish>() && fishGO.GetComponent<ColorMatchFish>().rainbowType)
 			return;
 
 		if(fishGO.GetComponent<BlastFish>()) {
