@@ -57,9 +57,9 @@ public class AbilitiesManager : MonoBehaviour
 	
 	public bool EnoughPointsToLevel ()
 	{
-		// Uses strictly greater, so holding exactly the table value is not enough. The table must
-		// have an entry at the next level's index.
-		return playerExperiencePoints > XPLevels.xpToLevels[NextCharacterLevel()];
+		// Holding exactly the table value is enough. The table must have an entry at the next
+		// level's index.
+		return playerExperiencePoints >= XPLevels.xpToLevels[NextCharacterLevel()];
 	}
 	
 	public bool WantToShowUpgradeDialog ()

@@ -22,8 +22,10 @@ public class AffirmationManager : MonoBehaviour {
   void Awake() {
     r = FindObjectOfType<GlobalReferenceManager>();
     lr = GameObject.FindGameObjectWithTag("LevelManagers").GetComponent<LevelReferencesManager>();;
-    affirmSR = lr.affirmationGO.GetComponent<SpriteRenderer>();
-    affirmSRC = lr.affirmationGO.GetComponent<AudioSource>();
+    if (lr.affirmationGO) {
+      affirmSR = lr.affirmationGO.GetComponent<SpriteRenderer>();
+      affirmSRC = lr.affirmationGO.GetComponent<AudioSource>();
+    }
   }
 
   public void ShowNewAffirmation(int numPops) {

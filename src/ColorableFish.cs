@@ -48,13 +48,13 @@ public class ColorableFish : MonoBehaviour {
 
 	public void DimOn () {
 		rend.material.SetColor ("_EmissionColor", Color.black);
-		// DimGlowOff does not undo this grey tint; only the emission is restored.
 		rend.material.color = Color.grey;
 	}
 
 	// NOTE: From idle (not in slingshot) set color to normal brghtness
 	public void DimGlowOff () {
 		rend.material.SetColor ("_EmissionColor", defaultEmission);
+		rend.material.color = Color.white;
 	}
 
 	public void EnsureColorInPlay () {

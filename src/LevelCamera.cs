@@ -78,10 +78,11 @@ public class LevelCamera : MonoBehaviour {
 	
 
     void UpdateBubbleBounds() {
-        // A default Bounds is centred on the origin, so the result always contains (0,0,0) even
-        // when there are no bubbles.
+        // The box starts on the first bubble, so only bubbles count; with none it stays a
+        // zero-size box at the origin.
         Bounds bbox = new Bounds();
         GameObject[] bubbles = GameObject.FindGameObjectsWithTag("Bubble");
+        if (bubbles.Length > 0) bbox.center = bubbles[0].transform.position;
         foreach (GameObject bub in bubbles) {
             bbox.Encapsulate(bub.transform.position);
         }

@@ -54,9 +54,9 @@ public class MapCamera : MonoBehaviour
 			rb.position = new Vector3(posX, camDepth.z, cameraBounds.center.z);
 		} else if (Input.GetMouseButtonUp(0)) {
 			// Fling velocity comes from the displacement over up to five frames, capped to length
-			// 3 when its squared length exceeds 3.
+			// 3 when its squared length exceeds 9.
 			Vector3 forceDir = transform.position - lastPositions.Dequeue();
-			if (forceDir.sqrMagnitude > 3) {   // the max release velocity...
+			if (forceDir.sqrMagnitude > 9) {   // the max release velocity...
 				forceDir = forceDir.normalized * 3;
 			}
 			rb.velocity = forceDir * 500 * Time.deltaTime;

@@ -81,7 +81,7 @@ public class Matchable : MonoBehaviour {
         // touches it.
         if (poppable.willPopInTime)
         {
-            CheckForMatch();
+            TellNeighbors(transform.position, MatchingNeighbors());
         }
     }
     void NotJustMade()

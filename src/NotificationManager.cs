@@ -20,6 +20,7 @@ public class NotificationManager : MonoBehaviour {
     public void ShowNewNotification (string notifText) {
         r.notificationPanelGO.SetActive(true);
         notificationText.text = notifText;
+        CancelInvoke("HideNotificationPanel");
         Invoke("HideNotificationPanel", 8);
     }
 

@@ -91,7 +91,7 @@ public class Swimmable : MonoBehaviour {
 		if(lr.aimline.aiming) {
 			Vector2 forceVector = lr.fishMG.LaunchForce();
 			// Converted into the fish's local space before aiming the mesh along it.
-			forceVector = transform.InverseTransformPoint(forceVector);
+			forceVector = transform.InverseTransformDirection(forceVector);
 			LookTowardVector(forceVector, 40f, 0f);
 		}
 		else LookAtBubbles();

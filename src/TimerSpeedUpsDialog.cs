@@ -29,6 +29,7 @@ public class TimerSpeedUpsDialog : MonoBehaviour
 		if (selectedTimer)
 		{
 			selectedTimer.transform.SetParent(GameObject.Find("TimersBin").transform);
+			selectedTimer = null;
 		}
 	}
 

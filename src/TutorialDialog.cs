@@ -108,8 +108,9 @@ public class TutorialDialog : MonoBehaviour
     {
         tutorialPanelTrans.anchoredPosition = tutorialPanelPos;
         tutorialPanelGO.SetActive(true);
-        // Alpha is reset in case a show interrupts a fade midway.
+        // Alpha is reset and the fade stopped in case a show interrupts a fade midway.
         tutorialPanelGroup.alpha = 1f;
+        fadingOut = false;
     }
 
     public void HideTutorialPanel()

@@ -383,7 +383,7 @@ public static class XPLevels {
         1620240,
         1673491,
         1727626,
-        1000000
+        1782646
     };
     
     /// <summary>
