@@ -1,4 +1,4 @@
-// Part of the start (host/): the typed commands of shared/design.md, which stand in for a player's
+// Part of the start (host/): the typed commands of README.md, which stand in for a player's
 // touches on the device and for reading the screen.
 using System.Collections.Generic;
 using System.Globalization;

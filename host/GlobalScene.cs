@@ -1,6 +1,6 @@
 // Part of the start (host/). Stands in for the game's first scene (the global one): the managers,
-// the HUD and every dialog, as shared/inventory/scenes.md §1.1 lists them. Nothing here wakes
-// until the build returns, so inspector fields are set freely.
+// the HUD and every dialog. Nothing here wakes until the build returns, so inspector fields are set
+// freely.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

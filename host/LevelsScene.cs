@@ -1,5 +1,5 @@
-// Part of the start (host/). Stands in for the game's "Levels" scene (shared/inventory/scenes.md
-// §1.3): the level managers, the level camera, the aim line and the level UI. Levels themselves are
+// Part of the start (host/). Stands in for the game's "Levels" scene:
+// the level managers, the level camera, the aim line and the level UI. Levels themselves are
 // made at run time (generated, or instantiated from a level prefab) under LevelManagers.
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Part of the start (host/). Stands in for the game's "Map" scene (shared/inventory/scenes.md §1.2):
+// Part of the start (host/). Stands in for the game's "Map" scene:
 // one level point per level of Levels, placed left to right, a bonus level, two characters and the
 // dialogue canvas. GameSceneManager loads it with SceneManager.LoadScene("Map", Additive).
 using UnityEngine;

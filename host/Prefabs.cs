@@ -1,6 +1,6 @@
 // Part of the start (host/). Stands in for the game's prefab files: each prefab holds just the
-// children, tags, layers and components that the scripts look up (shared/inventory/scenes.md §3),
-// with placeholder art. Registered under their Resources paths, or held for inspector fields.
+// children, tags, layers and components that the scripts look up, with
+// placeholder art. Registered under their Resources paths, or held for inspector fields.
 using UnityEngine;
 using UnityEngine.UI;
 using static Make;

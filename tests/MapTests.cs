@@ -37,7 +37,7 @@ public class MapTests
 			.ToArray();
 	}
 
-	// ---- J1 start -------------------------------------------------------------------------------
+	// ---- Start ----------------------------------------------------------------------------------
 
 	[Fact]
 	public void ANewGameOpensLevelOneWithFullLivesAndAWonLevelStaysWonAfterARestart()
@@ -75,7 +75,7 @@ public class MapTests
 		Assert.False(MapPath.onPathArray[3].unlocked);
 	}
 
-	// ---- J2 pan -----------------------------------------------------------------------------------
+	// ---- Pan --------------------------------------------------------------------------------------
 
 	[Fact]
 	public void DraggingTheMapScrollsItSidewaysAndTheSpotIsKeptAfterARestart()
@@ -105,7 +105,7 @@ public class MapTests
 		Assert.InRange(x, bounds.min.x, bounds.max.x);
 	}
 
-	// ---- J3 talk ----------------------------------------------------------------------------------
+	// ---- Talk -------------------------------------------------------------------------------------
 
 	[Fact]
 	public void TheWelcomeCharactersLinesShowOneByOneThenTheTalkIsMarkedDoneAndSaved()
@@ -140,7 +140,7 @@ public class MapTests
 		Assert.DoesNotContain("Talk", MapLabels(player.Do("show")));
 	}
 
-	// ---- J4 skip ----------------------------------------------------------------------------------
+	// ---- Skip -------------------------------------------------------------------------------------
 
 	[Fact]
 	public void SkipCompletesLevelsOneToFourAndOpensLevelFive()
@@ -167,7 +167,7 @@ public class MapTests
 		Assert.False(MapPath.onPathArray[6].unlocked);
 	}
 
-	// ---- J5 choose a level --------------------------------------------------------------------------
+	// ---- Choose a level -----------------------------------------------------------------------------
 
 	[Fact]
 	public void TappingALevelOpensItsStartDialog_BackReturnsToTheMap_PlayStartsItAndSpendsALife()
@@ -209,7 +209,7 @@ public class MapTests
 		Assert.Contains("LevelGoalLine1Text = Free the Puffer!", shown);
 	}
 
-	// ---- J13 quit a level ---------------------------------------------------------------------------
+	// ---- Quit a level -------------------------------------------------------------------------------
 
 	[Fact]
 	public void TheQuitButtonLeavesTheLevelForTheMap()
@@ -227,7 +227,7 @@ public class MapTests
 		Assert.Equal("no objects tagged Fish\n", player.Do("list Fish"));
 	}
 
-	// ---- J14 lives ----------------------------------------------------------------------------------
+	// ---- Lives --------------------------------------------------------------------------------------
 
 	[Fact]
 	public void EachPlaySpendsALifeAndWithNoneLeftTheLivesDialogShowsInsteadOfTheLevel()
@@ -285,7 +285,7 @@ public class MapTests
 		Assert.Contains("LivesText = x0", shown);
 	}
 
-	// ---- J22 frame rate -------------------------------------------------------------------------------
+	// ---- Frame rate -----------------------------------------------------------------------------------
 
 	[Fact]
 	public void TheFrameRateLabelShows()

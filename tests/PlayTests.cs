@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class PlayTests
 {
-	// ---- Job 6: a level's field is built from its data ------------------------------------------
+	// ---- A level's field is built from its data -------------------------------------------------
 
 	[Fact]
 	public void EachLevelBuildsTheFieldItsDataDescribes()
@@ -96,7 +96,7 @@ public class PlayTests
 		}
 	}
 
-	// ---- Job 7: aiming shows the predicted path --------------------------------------------------
+	// ---- Aiming shows the predicted path ---------------------------------------------------------
 
 	[Fact]
 	public void HoldingThePointerShowsTheAimDotsAndReleasingClearsThem()
@@ -141,7 +141,7 @@ public class PlayTests
 		Assert.True(reach[1] > reach[0] + 1.5f);
 	}
 
-	// ---- Job 8: launching and swapping fish ------------------------------------------------------
+	// ---- Launching and swapping fish -------------------------------------------------------------
 
 	[Fact]
 	public void AReleaseAboveTheFishSendsItUpAndTheNextFishLoads()
@@ -270,7 +270,7 @@ public class PlayTests
 		Assert.Contains("13 Fish Left", player.Do("show"));
 	}
 
-	// ---- Job 9: matching and popping -------------------------------------------------------------
+	// ---- Matching and popping --------------------------------------------------------------------
 
 	[Fact]
 	public void AFishBubbleBesideTwoOfItsColourPopsThem()
@@ -504,7 +504,7 @@ public class PlayTests
 		Assert.All(around, b => Assert.True(b == null, "a bubble around the puffer popped"));
 	}
 
-	// ---- Job 10: points and praise --------------------------------------------------------------
+	// ---- Points and praise ----------------------------------------------------------------------
 
 	[Fact]
 	public void PopsShowTheirPointsAndABigPopIsPraised()
@@ -532,7 +532,7 @@ public class PlayTests
 		}
 	}
 
-	// ---- Job 11: winning ------------------------------------------------------------------------
+	// ---- Winning --------------------------------------------------------------------------------
 
 	[Fact]
 	public void WinningShowsTheWinDialogAndNextLevelLoadsTheNext()
@@ -603,7 +603,7 @@ public class PlayTests
 		Assert.Equal(8, SaveLoad.saveLoad.LoadInt("OnPathLvCompletedTo"));
 	}
 
-	// ---- Job 12: losing -------------------------------------------------------------------------
+	// ---- Losing ---------------------------------------------------------------------------------
 
 	[Fact]
 	public void RunningOutOfFishShowsTheLoseDialogWithHalfThePointsAndRetryReplays()

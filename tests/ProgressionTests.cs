@@ -63,7 +63,7 @@ public class ProgressionTests
 		return line?.Substring(line.IndexOf(" = ") + 3);
 	}
 
-	// ---- 15. XP and abilities -------------------------------------------------------------------
+	// ---- XP and abilities -----------------------------------------------------------------------
 
 	[Fact]
 	public void XpWonInALevelOpensAnAbilityUpgradeWhoseEndRaisesTheLaunchForceCap()
@@ -149,7 +149,7 @@ public class ProgressionTests
 		Assert.Contains("NotificationPanel/Text = Longer Aim Upgrade Complete!", shown);
 	}
 
-	// ---- 16. Super bubbles ----------------------------------------------------------------------
+	// ---- Super bubbles --------------------------------------------------------------------------
 
 	[Fact]
 	public void TheBonusLevelFreesThePufferAndACompletedSpecialLevelOpensItsUpgrade()
@@ -197,7 +197,7 @@ public class ProgressionTests
 		Assert.True(SaveLoad.saveLoad.LoadBool("PufferInfoStatus"));
 	}
 
-	// ---- 17. Timer speed-ups --------------------------------------------------------------------
+	// ---- Timer speed-ups ------------------------------------------------------------------------
 
 	[Fact]
 	public void ASpeedUpShortensTheRunningUpgradeAndIsUsedUp()
@@ -225,7 +225,7 @@ public class ProgressionTests
 		Assert.Contains("Hud/TimersBin/SkippableTimer(Clone)/UpgradingText = Longer Aim lv. 2", shown);
 	}
 
-	// ---- 18. Tutorials --------------------------------------------------------------------------
+	// ---- Tutorials ------------------------------------------------------------------------------
 
 	[Fact]
 	public void BeginnerLevelsShowTheirHintsAndThePanelKeepsOneListener()
@@ -253,7 +253,7 @@ public class ProgressionTests
 		}
 	}
 
-	// ---- 19. Notifications ----------------------------------------------------------------------
+	// ---- Notifications --------------------------------------------------------------------------
 
 	[Fact]
 	public void AnUpgradeNotificationHidesItselfAfterEightSeconds()
@@ -266,7 +266,7 @@ public class ProgressionTests
 		Assert.False(R.notificationPanelGO.activeSelf);
 	}
 
-	// ---- 20. Music and sound --------------------------------------------------------------------
+	// ---- Music and sound ------------------------------------------------------------------------
 
 	[Fact]
 	public void PopsPlayTheirSoundsAndAWonLevelSwapsTheThemeForTheWinLoopAndBack()
@@ -290,7 +290,7 @@ public class ProgressionTests
 		Assert.Equal(new[] { "mainTheme" }, AudioSource.played);
 	}
 
-	// ---- 21. Save and load ----------------------------------------------------------------------
+	// ---- Save and load --------------------------------------------------------------------------
 
 	[Fact]
 	public void ProgressXpLivesAndAnUpgradeSurviveARestart()
