@@ -8,7 +8,7 @@ public class AimLine : MonoBehaviour
     private LineRenderer lineRendOne;
     private float fishColRadius;
     private float fishMass;
-    private float fullSegLength;
+    private float stepTime;
     private Vector3 fishLaunchPoint;
     private Vector2 gravity;
     private Fish fish;
@@ -39,7 +39,7 @@ public class AimLine : MonoBehaviour
         lr = GameObject.FindGameObjectWithTag("LevelManagers").GetComponent<LevelReferencesManager>();
         lineRendOne = GetComponent<LineRenderer>();
         // For example, with a fixed step of 0.02 s each prediction step covers 0.004 s.
-        fullSegLength = Time.fixedDeltaTime * 0.2f;
+        stepTime = Time.fixedDeltaTime * 0.2f;
 
         dottedLineParent = new GameObject("DottedLine");
         dottedLineParent.transform.SetParent(transform);
@@ -159,7 +159,7 @@ public class AimLine : MonoBehaviour
         while(distanceTraveled < predictionLength)
         {
             allPos.Add(launchPos);
-            Vector2 nextPos = NextPosition(launchPos, velocity, fullSegLength);
+            Vector2 nextPos = NextPosition(launchPos, velocity, stepTime);
             float distance = Vector2.Distance(launchPos, nextPos);
 
             // The cast radius is slightly under the fish collider, so grazing contacts do not
@@ -181,8 +181,8 @@ public class AimLine : MonoBehaviour
 
             // Gravity is added after any reflection, and the step is recomputed from the updated
             // velocity.
-            velocity += gravity * fullSegLength;
-            nextPos = NextPosition(launchPos, velocity, fullSegLength);
+            velocity += gravity * stepTime;
+            nextPos = NextPosition(launchPos, velocity, stepTime);
             distance = Vector2.Distance(launchPos, nextPos);
             distanceTraveled += distance;
             launchPos = nextPos;
@@ -239,10 +239,10 @@ public class AimLine : MonoBehaviour
         }
     }
 
-    private Vector2 NextPosition(Vector2 currentPosition, Vector2 velocity, float segLength)
+    private Vector2 NextPosition(Vector2 currentPosition, Vector2 velocity, float stepTime)
     {
         // Constant-acceleration step: p + v·t + ½·g·t².
-        Vector2 position = currentPosition + (velocity * segLength + 0.5f * (gravity) * segLength * segLength);
+        Vector2 position = currentPosition + (velocity * stepTime + 0.5f * (gravity) * stepTime * stepTime);
         return position;
     }
 

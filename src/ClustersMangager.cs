@@ -204,9 +204,9 @@ public class ClustersMangager : MonoBehaviour
     {
         foreach (Stickable bubble in cluster)
         {
-            float circTopY = circ.offset.y + circ.transform.position.y;
+            float circCenterY = circ.offset.y + circ.transform.position.y;
 
-            if (Mathf.Abs(circTopY - bubble.transform.position.y) < Layout.bubbleRad)
+            if (Mathf.Abs(circCenterY - bubble.transform.position.y) < Layout.bubbleRad)
             {
                 return true;
             }

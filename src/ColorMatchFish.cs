@@ -9,7 +9,7 @@ public class ColorMatchFish : MonoBehaviour
 {
 
     public MatchableManager matchMG;
-    GameObject bubblesGO;
+    GameObject levelManagersGO;
 
     public ColorableFish colorableFish;
     AimLine aimLine;
@@ -30,9 +30,9 @@ public class ColorMatchFish : MonoBehaviour
 
     void Awake()
     {
-        bubblesGO = GameObject.Find("LevelManagers");
+        levelManagersGO = GameObject.Find("LevelManagers");
         aimLine = GameObject.Find("AimLine").GetComponent<AimLine>();
-        matchMG = bubblesGO.GetComponent<MatchableManager>();
+        matchMG = levelManagersGO.GetComponent<MatchableManager>();
         colorableFish = GetComponent<ColorableFish>();
 
         fish = GetComponent<Fish>();

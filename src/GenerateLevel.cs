@@ -273,9 +273,9 @@ public class GenerateLevel : MonoBehaviour
         // A layout lying wholly to one side is not fully centred: for bubbles spanning x 2 to 6,
         // the bounds run 0 to 6 and the shift is 3, not 4.
         Bounds bounds = new Bounds();
-        foreach (Transform clusti in clustersTrans)
+        foreach (Transform cluster in clustersTrans)
         {
-            foreach (Transform trans in clusti)
+            foreach (Transform trans in cluster)
             {
                 if (trans.gameObject.activeSelf) { bounds.Encapsulate(trans.position); }
             }
@@ -293,9 +293,9 @@ public class GenerateLevel : MonoBehaviour
         // vertical placement.
         if (netsTrans.childCount > 0) { posToReduceAll = new Vector2(posToReduceAll.x, 0); } //Leave a Group Net Level at 0;
 
-        foreach (Transform clusti in clustersTrans)
+        foreach (Transform cluster in clustersTrans)
         {
-            foreach (Transform trans in clusti)
+            foreach (Transform trans in cluster)
             {
                 trans.position -= posToReduceAll;
             }
@@ -330,9 +330,9 @@ public class GenerateLevel : MonoBehaviour
     {
         // This searches every object in the scene tagged Wall, not only the children of
         // wallsTrans, so walls from another loaded level also add to the width.
-        List<GameObject> walls = new List<GameObject>(GameObject.FindGameObjectsWithTag("Wall"));
+        List<GameObject> wallGOs = new List<GameObject>(GameObject.FindGameObjectsWithTag("Wall"));
         float scale = 0f;
-        foreach (GameObject wall in walls)
+        foreach (GameObject wall in wallGOs)
         {
             // The absolute x positions are summed. For two walls at x = -5 and x = 5, the scale is
             // 10, then 8 after the 0.8 factor.

@@ -132,16 +132,14 @@ public class LevelCamera : MonoBehaviour {
     }
 
     float BubblesPullY() {
-        // World max and min are projected, so the names describe corners on the screen rather than
-        // in the world.
-        Vector3 botLeftCorner = cam.WorldToScreenPoint(bubbleBounds.max);
-        Vector3 topRightCorner = cam.WorldToScreenPoint(bubbleBounds.min);
+        Vector3 topRightCorner = cam.WorldToScreenPoint(bubbleBounds.max);
+        Vector3 botLeftCorner = cam.WorldToScreenPoint(bubbleBounds.min);
         float floatForce = 0;
-        if (botLeftCorner.y < topThresh) {
-            floatForce = (botLeftCorner.y - topThresh) / Screen.height * 300;
+        if (topRightCorner.y < topThresh) {
+            floatForce = (topRightCorner.y - topThresh) / Screen.height * 300;
         }
-        if (topRightCorner.y > botThresh) {
-            floatForce = (topRightCorner.y - botThresh) / Screen.height * 300;
+        if (botLeftCorner.y > botThresh) {
+            floatForce = (botLeftCorner.y - botThresh) / Screen.height * 300;
         }
         return floatForce;
     }

@@ -50,11 +50,11 @@ public class LivesManager : MonoBehaviour {
 			timeText.gameObject.SetActive(false);
 		} else {
 			secsToFull = (float)(timeAtFull-DateTime.Now).TotalSeconds;
-			float hoursToFull = (float)timeForOne.TotalSeconds;
+			float secsPerLife = (float)timeForOne.TotalSeconds;
 			// Example: 1800 seconds to full gives ceil(1.5) = 2 missing lives, so 8 lives and 600
 			// seconds until the next one.
-			livesLeft = maxLives - (int)Mathf.Ceil(secsToFull/hoursToFull);
-			secsToNextLife = secsToFull % hoursToFull;
+			livesLeft = maxLives - (int)Mathf.Ceil(secsToFull/secsPerLife);
+			secsToNextLife = secsToFull % secsPerLife;
 			
 			timeText.gameObject.SetActive(true);
 

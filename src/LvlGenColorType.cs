@@ -104,8 +104,8 @@ public class LvlGenColorType : MonoBehaviour
 		float total = 0;
 		float sum = 0;
 		ColorType color = Colors.White;
-		foreach (float color1 in gL.colorChances) {
-			total += color1;
+		foreach (float chance in gL.colorChances) {
+			total += chance;
 		} for (int i=0; i<Colors.SixColors.Count; i++) {
 			sum += gL.colorChances[i];
 			if (ran < sum/total) {
@@ -121,13 +121,13 @@ public class LvlGenColorType : MonoBehaviour
 	/// </summary>
 	private List<ColorType> SelectedColors() 
 	{
-		List<ColorType> colorsInPlay1 = new List<ColorType>();
+		List<ColorType> selectedColors = new List<ColorType>();
 		for (int i = 0; i<Colors.SixColors.Count; i++) {
 			if (gL.colorChances[i] > 0) {
-				colorsInPlay1.Add(Colors.SixColors[i]);
+				selectedColors.Add(Colors.SixColors[i]);
 			}
 		}
-		return colorsInPlay1;
+		return selectedColors;
 	}
 
 	// bubble types:

@@ -139,13 +139,13 @@ public class LvlGenCopyMirror : MonoBehaviour
 	private void DuplicateAlongXOrY(string itemName, GameObject item, Transform parent,
 									int numRows, int numCols, int numCopies)
 	{
-		Vector2 dir;
+		Vector2 offset;
 		for (int i = 1; i<=numCopies; i++) {
 			// Copy i is offset by i block sizes in grid units. Passing 0 rows or 0 cols limits it
 			// to one axis.
-			dir = Layout.GridCoordsToVector2(numCols*i, numRows*i);
+			offset = Layout.GridCoordsToVector2(numCols*i, numRows*i);
 			if (item.activeSelf) {
-				gL.DrawItem(itemName, (Vector2)item.transform.position + dir, parent, item.transform.localEulerAngles.z, item.name); 
+				gL.DrawItem(itemName, (Vector2)item.transform.position + offset, parent, item.transform.localEulerAngles.z, item.name); 
 			}
 		}
 	}

@@ -74,9 +74,9 @@ public class LvlGenWalls : MonoBehaviour
 			}
 		}
 		float minWidth = width;
-		float width1 = maxX - minX;
-		if (width1 < minWidth) {
-			float extraWall = minWidth - width1; 
+		float contentWidth = maxX - minX;
+		if (contentWidth < minWidth) {
+			float extraWall = minWidth - contentWidth; 
 			minX -= extraWall/2;
 			maxX += extraWall/2;
 		}

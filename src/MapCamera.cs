@@ -43,12 +43,12 @@ public class MapCamera : MonoBehaviour
 			// Restores drag that FixedUpdate raised to 6 outside the bounds.
 			rb.drag = normalDrag;
 		} else if (Input.GetKey (KeyCode.Mouse0)) {
-			Vector3 dragEnd = cam.ScreenToWorldPoint(dragStart) - 
+			Vector3 dragDelta = cam.ScreenToWorldPoint(dragStart) - 
 								cam.ScreenToWorldPoint(Input.mousePosition + camDepth);
 			// Only the world y part of the drag pans, and it moves the camera along x at 3.25
 			// times the distance.
-			dragEnd = new Vector3(dragEnd.y, 0, 0);
-			Vector3 pos = camPanStartPos + dragEnd * 3.25f;
+			dragDelta = new Vector3(dragDelta.y, 0, 0);
+			Vector3 pos = camPanStartPos + dragDelta * 3.25f;
 			float posX = pos.x;
 			posX = Mathf.Clamp(posX, cameraBounds.min.x, cameraBounds.max.x);
 			rb.position = new Vector3(posX, camDepth.z, cameraBounds.center.z);

@@ -33,9 +33,9 @@ public class MapPathManager : MonoBehaviour {
   string offPathLvCompletedToKey = "OffPathLvCompletedTo";
 
   void Awake () {
-    var GO = GameObject.FindGameObjectWithTag("GlobalManagers");
-    if (GO) {
-      r = GO.GetComponent<GlobalReferenceManager>();
+    var globalManagersGO = GameObject.FindGameObjectWithTag("GlobalManagers");
+    if (globalManagersGO) {
+      r = globalManagersGO.GetComponent<GlobalReferenceManager>();
     }
 
     // Get OnPath Array. i = 1 corresponds to level 1
@@ -79,11 +79,11 @@ public class MapPathManager : MonoBehaviour {
       }
 
       // An NPC next to a completed main-path point always becomes available.
-      OffPathNPC oPLGO = onPathArray[i].siblingOffPathNPC;
-      if (oPLGO && oPLGO.mapPath) {
-        oPLGO.mapPath.Unlock();
-      } else if (oPLGO) {
-        print(oPLGO.name + "needs mapPathAssigned");
+      OffPathNPC siblingNPC = onPathArray[i].siblingOffPathNPC;
+      if (siblingNPC && siblingNPC.mapPath) {
+        siblingNPC.mapPath.Unlock();
+      } else if (siblingNPC) {
+        print(siblingNPC.name + "needs mapPathAssigned");
       }
 
       OffPathLevel offPathLevel = onPathArray[i].siblingOffPathLevel;

@@ -96,7 +96,7 @@ public class Matchable : MonoBehaviour {
         // Each white neighbour triggers the same PopAndTell from this bubble; repeat calls return
         // early once willPopInTime is set.
         if(whiteNBs.Count > 0){
-            foreach(Matchable cb in whiteNBs){
+            foreach(Matchable whiteNB in whiteNBs){
                 PopAndTell(transform.position, whiteNBs);
             }
         }

@@ -66,10 +66,10 @@ public class PollutionTube : MonoBehaviour
     void ShowPluggedFX()
     {
         GameObject plugFX = Instantiate(Resources.Load("Level/TubePluggedFX")) as GameObject;
-        Transform plugT = plugFX.transform;
+        Transform plugFXT = plugFX.transform;
 
-        plugT.SetParent(transform);
-        plugT.localPosition = new Vector3(0.275f, 0.275f, -0.3f);
+        plugFXT.SetParent(transform);
+        plugFXT.localPosition = new Vector3(0.275f, 0.275f, -0.3f);
     }
 
     public bool Plugged()

@@ -73,13 +73,13 @@ public class PufferFish : MonoBehaviour {
 
 		Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, circle2D.radius);
 		foreach(Collider2D hit in hits) {
-			Poppable poppable = hit.GetComponent<Poppable>();
+			Poppable hitPoppable = hit.GetComponent<Poppable>();
 			// Skips bubbles already scheduled so each is only triggered once across frames.
-			if(poppable && !poppable.willPopInTime) {
+			if(hitPoppable && !hitPoppable.willPopInTime) {
 				Matchable matchable = hit.gameObject.GetComponent<Matchable>();
 				if(matchable)
 					matchable.PopAndTell(transform.position, matchable.MatchingNeighbors());
-				else poppable.PopInTime(Random.Range(0f, 0.1f));
+				else hitPoppable.PopInTime(Random.Range(0f, 0.1f));
 			}
 		}
 	}

@@ -39,7 +39,7 @@ public class SkipBFLevelsDialog : MonoBehaviour {
 
     private void LoadLevel(int levelNum) {
         // onPathArray is indexed by level number, so index 5 holds level 5's point.
-        MapPathPoint o = mr.mapPathMG.onPathArray[levelNum];
-        r.levelMG.PrepareToLoadLevel(levelNum, o);
+        MapPathPoint levelPoint = mr.mapPathMG.onPathArray[levelNum];
+        r.levelMG.PrepareToLoadLevel(levelNum, levelPoint);
     }
 }

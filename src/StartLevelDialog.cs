@@ -140,8 +140,8 @@ public class StartLevelDialog : MonoBehaviour {
 
 
 	void CleanUpIcons() {
-		foreach (Transform childGO in iconsT) {
-			Destroy(childGO.gameObject);
+		foreach (Transform child in iconsT) {
+			Destroy(child.gameObject);
 		}
 	}
 

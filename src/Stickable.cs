@@ -25,9 +25,9 @@ public class Stickable : MonoBehaviour {
 
 		Stickable stickable = col.collider.gameObject.GetComponent<Stickable>();
 		Rigidbody2D rb = GetComponent<Rigidbody2D>();
-		Rigidbody2D rb2 = col.collider.gameObject.GetComponent<Rigidbody2D>();
+		Rigidbody2D otherRb = col.collider.gameObject.GetComponent<Rigidbody2D>();
 
-		if(rb && stickable && !rb2) {  //fish rb's have already been destroyed, so fish hits rb2 not null
+		if(rb && stickable && !otherRb) {  //fish rb's have already been destroyed, so fish hits otherRb not null
 			rb.velocity =  Vector2.zero;
 			SnapToGrid(stickable);
 			Destroy(rb);

@@ -7,10 +7,10 @@ public class SuperBubbleUnlockedDialog : MonoBehaviour {
     Image superBubbleImage;
 
     void SetReferences () {
-        Transform dialog = transform.Find("Panel");
-        superBubbleNameText = dialog.Find("SuperBubbleNameText").GetComponent<Text>();
-        descriptionText = dialog.Find("DescriptionText").GetComponent<Text>();
-        superBubbleImage = dialog.Find("Icon").GetComponent<Image>();
+        Transform panel = transform.Find("Panel");
+        superBubbleNameText = panel.Find("SuperBubbleNameText").GetComponent<Text>();
+        descriptionText = panel.Find("DescriptionText").GetComponent<Text>();
+        superBubbleImage = panel.Find("Icon").GetComponent<Image>();
     }
 
     /// <summary>

@@ -115,28 +115,28 @@ public class SuperBubblesManager : MonoBehaviour
             ShowInfo(type, pos);
         }
 
-        string name = string.Empty;
+        string prefabName = string.Empty;
 
         // Type 0 to 3 maps to prefabs SuperBubble4 to SuperBubble7. Any other type leaves the name
         // empty.
         if(type == 0)
         {
-            name = "SuperBubble4";
+            prefabName = "SuperBubble4";
         }
         if(type == 1)
         {
-            name = "SuperBubble5";
+            prefabName = "SuperBubble5";
         }
         if(type == 2)
         {
-            name = "SuperBubble6";
+            prefabName = "SuperBubble6";
         }
         if(type == 3)
         {
-            name = "SuperBubble7";
+            prefabName = "SuperBubble7";
         }
 
-        GameObject alteredBubble = Instantiate(Resources.Load("Level/" + name)) as GameObject;
+        GameObject alteredBubble = Instantiate(Resources.Load("Level/" + prefabName)) as GameObject;
         alteredBubble.transform.SetParent(parent, false);
         alteredBubble.transform.position = pos;
         alteredBubble.GetComponent<Colorable>().SetNewPufferColor(color);

@@ -29,8 +29,8 @@ public class WinDancingFishManager : MonoBehaviour {
 	void LaunchNewFish() {
 		Vector2 position = new Vector2(Random.Range(minX, maxX), Random.Range(minY, maxY));
 		GameObject newFish = Object.Instantiate(Resources.Load("Level/WinDanceFish"), position, Quaternion.identity) as GameObject;
-		ColorableFish colForm = newFish.GetComponent<ColorableFish>();
-		colForm.SetNewFishColor(AnyRandomColor());
+		ColorableFish colorableFish = newFish.GetComponent<ColorableFish>();
+		colorableFish.SetNewFishColor(AnyRandomColor());
 		Rigidbody2D rb = newFish.GetComponent<Rigidbody2D>();
 		rb.AddForce(fishLaunchVector, ForceMode2D.Impulse);
 		newFish.transform.SetParent(dancingFishT);

@@ -9,7 +9,7 @@ public class XPEarnedDialog : MonoBehaviour {
     int currentXP;
     int endXP;
     int xPToAdd;
-    int mult;
+    int xpStep;
 
     float xPAddScale = 1;
 
@@ -45,7 +45,7 @@ public class XPEarnedDialog : MonoBehaviour {
         
         // Step per FixedUpdate is about 1% of the award, at least 1; e.g. 4560 XP counts in steps
         // of 46 over 100 ticks.
-        mult = Mathf.Max(1, Mathf.RoundToInt(xPToAdd/100f));
+        xpStep = Mathf.Max(1, Mathf.RoundToInt(xPToAdd/100f));
         
         if (Debug.isDebugBuild) {
             Debug.Log("XP Earned: "+xPToAdd);
@@ -94,9 +94,9 @@ public class XPEarnedDialog : MonoBehaviour {
 
     void IterateXPNumbers () {
         if (xPToAdd > 0) {
-            if (xPToAdd > mult) {
-                currentXP += mult;
-                xPToAdd -= mult;
+            if (xPToAdd > xpStep) {
+                currentXP += xpStep;
+                xPToAdd -= xpStep;
             }
             else {
                 // The last step adds only what remains, so the count lands exactly on the total.
