@@ -40,9 +40,8 @@ public class BlastFish : MonoBehaviour
         {
             Colorable colo = col.GetComponent<Colorable>();
 
-            // The cast to object makes this a reference comparison, so only the same color
-            // instance matches.
-            if(colo && (object)fishColorable.color == colo.color)
+            // ColorType is a class, so only the same color instance matches.
+            if(colo && fishColorable.color == colo.color)
             {
                 Matchable match = col.GetComponent<Matchable>();
 

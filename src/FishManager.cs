@@ -117,7 +117,7 @@ public class FishManager : MonoBehaviour {
 
 		Vector3 pointer = Input.mousePosition;
 		pointer.z = -Camera.main.transform.position.z;
-		Vector2 aim = (Vector2)(Camera.main.ScreenToWorldPoint(pointer) - loadedFish.transform.position);
+		Vector2 aim = Camera.main.ScreenToWorldPoint(pointer) - loadedFish.transform.position;
 		if (aim.magnitude < minAimDistance)
 			return Vector2.zero;
 
@@ -200,7 +200,7 @@ public class FishManager : MonoBehaviour {
 			else return null;
 		}
 
-		GameObject fishGO = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+		GameObject fishGO = Instantiate(prefab, pos, Quaternion.identity);
 		fishGO.transform.SetParent(CurrentLevelT(), true);
 		return fishGO.GetComponent<Fish>();
 	}
@@ -273,7 +273,7 @@ public class FishManager : MonoBehaviour {
 	}
 
 	public void InstantiateEscapedFish (Vector3 pos, ColorType color) {
-		GameObject escapedGO = Instantiate(escapedFishPfb, pos, Quaternion.identity) as GameObject;
+		GameObject escapedGO = Instantiate(escapedFishPfb, pos, Quaternion.identity);
 		escapedGO.transform.SetParent(CurrentLevelT(), true);
 		escapedGO.GetComponent<ColorableFish>().SetNewFishColor(color);
 	}

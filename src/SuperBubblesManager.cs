@@ -141,7 +141,7 @@ public class SuperBubblesManager : MonoBehaviour
         alteredBubble.transform.position = pos;
         alteredBubble.GetComponent<Colorable>().SetNewPufferColor(color);
         alteredBubble.GetComponent<Matchable>().InstantiatedByFish(null);
-        alteredBubble.gameObject.layer = 9;
+        alteredBubble.layer = 9;
 
         if(type == 0)
         {

@@ -71,7 +71,7 @@ public class TimerSpeedUpsDialog : MonoBehaviour
 
 	void InstantiateSpeedUp(KeyValuePair<TimerSpeedUpType, int> pair) 
 	{
-		GameObject speedUp = Instantiate(speedUpPrefab) as GameObject;
+		GameObject speedUp = Instantiate(speedUpPrefab);
 
 		speedUp.transform.SetParent(contentTrans);
 		speedUp.transform.Find("NameText").GetComponent<Text>().text = pair.Key.name + " Speed Up";
