@@ -242,8 +242,7 @@ public class AimLine : MonoBehaviour
     private Vector2 NextPosition(Vector2 currentPosition, Vector2 velocity, float stepTime)
     {
         // Constant-acceleration step: p + v·t + ½·g·t².
-        Vector2 position = currentPosition + (velocity * stepTime + 0.5f * (gravity) * stepTime * stepTime);
-        return position;
+        return currentPosition + (velocity * stepTime + 0.5f * (gravity) * stepTime * stepTime);
     }
 
     public void NewColorableFishLoaded(ColorType color)

@@ -58,9 +58,7 @@ public class ClustersMangager : MonoBehaviour
         // give min(-5.75, -5.75) = -5.75.
         yOffLimits = Mathf.Min(lr.levelCamera.bubbleBounds.min.y - .75f, CatcherBounds().min.y - .25f);
 
-        Vector3 lineTPos = new Vector3(0, yOffLimits, 0);
-
-        lr.offLimitsLineT.position = lineTPos;
+        lr.offLimitsLineT.position = new Vector3(0, yOffLimits, 0);
         lr.offLimitsLineT.gameObject.SetActive(true);
     }
 

@@ -194,8 +194,7 @@ public class ColorMatchFish : MonoBehaviour
 
     SuperBubble ColSuperBubbble(GameObject bubble)
     {
-        SuperBubble superBub = bubble.GetComponent<SuperBubble>();
-        return superBub;
+        return bubble.GetComponent<SuperBubble>();
     }
 
     /// <summary>

@@ -123,18 +123,15 @@ public class Layout : MonoBehaviour {
     //used for popping offset
     public static float DistanceFromWithOffset(Vector3 origin, Vector3 pos) {
         //Popping animation is offet, compensate distance
-        float dist = Vector3.Distance(origin + popOffset, pos);
-        return dist;
+        return Vector3.Distance(origin + popOffset, pos);
     }
 
     public static float DistanceFrom(Vector3 origin, Vector3 pos) {
-        float dist = Vector3.Distance(origin, pos);
-        return dist;
+        return Vector3.Distance(origin, pos);
     }
 
     public static float DistanceFrom(Vector2 origin, Vector2 pos) {
-        float dist = Vector2.Distance(origin, pos);
-        return dist;
+        return Vector2.Distance(origin, pos);
     }
 
     /// <summary>

@@ -49,8 +49,7 @@ public class MapCamera : MonoBehaviour
 			// times the distance.
 			dragDelta = new Vector3(dragDelta.y, 0, 0);
 			Vector3 pos = camPanStartPos + dragDelta * 3.25f;
-			float posX = pos.x;
-			posX = Mathf.Clamp(posX, cameraBounds.min.x, cameraBounds.max.x);
+			float posX = Mathf.Clamp(pos.x, cameraBounds.min.x, cameraBounds.max.x);
 			rb.position = new Vector3(posX, camDepth.z, cameraBounds.center.z);
 		} else if (Input.GetMouseButtonUp(0)) {
 			// Fling velocity comes from the displacement over up to five frames, capped to length

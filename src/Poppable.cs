@@ -189,8 +189,7 @@ public class Poppable : MonoBehaviour {
         {
             Destroy(g);
         }
-        CircleCollider2D col = GetComponent<CircleCollider2D>();
-        Destroy(col);
+        Destroy(GetComponent<CircleCollider2D>());
 
 
         Invoke("DestroyMe", 1f);

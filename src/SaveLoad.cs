@@ -222,8 +222,7 @@ public class SaveLoad : MonoBehaviour {
 		// The key becomes the file name directly, for example "coins" maps to
 		// "<persistentPath>/coins.dat". It must be valid in a file name, and a "/" inside it
 		// points into a subfolder.
-		string s = persistentPath + "/" + key + ".dat";
-		return s;
+		return persistentPath + "/" + key + ".dat";
 	}
 
 	private void ShowWarning(string warning)

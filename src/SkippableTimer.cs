@@ -37,8 +37,7 @@ public class SkippableTimer : MonoBehaviour {
 	/// Seconds are turned into a TimeSpan, and the manager moves the completion time.
 	/// </summary>
 	public void SkipTime (float secs) {
-		TimeSpan t = TimeSpan.FromSeconds(secs);
-		upgradeMG.SkipTime(upgradeable, t);
+		upgradeMG.SkipTime(upgradeable, TimeSpan.FromSeconds(secs));
 	}
 
 	void TimerComplete () {

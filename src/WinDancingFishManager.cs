@@ -14,8 +14,7 @@ public class WinDancingFishManager : MonoBehaviour {
 	/// Fish are parented under one new object so StopDancingFish can remove them all at once.
 	/// </summary>
 	public void StartDancingFish() {
-		GameObject assemblyGameObject = new GameObject("DancingFish");
-		dancingFishT = assemblyGameObject.transform;
+		dancingFishT = new GameObject("DancingFish").transform;
 		dancingFishT.SetParent(transform);
 		// Spawns one fish per second, the first immediately.
 		InvokeRepeating("LaunchNewFish", 0f, 1f);
