@@ -55,9 +55,8 @@ public class Layout : MonoBehaviour {
     }
 
     public static Vector2 AngleDistanceToVector2(float angleInDegrees, float distance) {
-        // Degrees to radians (pi/180). Angle 0 points up (+y) and 90 points right (+x), because
-        // sin feeds x and cos feeds y.
-        float angleInRad = angleInDegrees * 0.017453292f;
+        // Angle 0 points up (+y) and 90 points right (+x), because sin feeds x and cos feeds y.
+        float angleInRad = angleInDegrees * Mathf.Deg2Rad;
         float sinVal = Mathf.Sin(angleInRad);
         float cosVal = Mathf.Cos(angleInRad);
         return new Vector2(sinVal, cosVal) * distance;

@@ -12,7 +12,7 @@ public class LevelGen : MonoBehaviour
 
     static LevelGen()
     {
-        bubRadius = 0.25f;
+        bubRadius = Layout.bubbleRad;
 
         neighborPositions = new List<Vector2>();
         neighborPositions.Add(new Vector2(Layout.spaceBetweenColumns, 0));
@@ -27,8 +27,7 @@ public class LevelGen : MonoBehaviour
     public static int AnyNeighborsCount(List<Vector2> v2List, Vector2 position)
     {
         int anyNeighborsCount = 0;
-        // The 6 must match the number of entries in neighborPositions.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < neighborPositions.Count; i++)
         {
             if (ListContains(v2List, position + neighborPositions[i]))
             {
