@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// XPEarnedDialog looks for this component on the same object to award full rather than half XP.
+/// Sits on the same object as XPEarnedDialog, which counts up the XP that the level earned.
 /// </summary>
 [RequireComponent(typeof(XPEarnedDialog))]
 public class WinDialog : MonoBehaviour {
